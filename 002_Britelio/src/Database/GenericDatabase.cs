@@ -119,8 +119,8 @@ namespace Britelio.Database
 
 		private T RunBase<T>(out GenericDbCommand genericDbCommand, Func<T> method, string query, CommandType commandType, List<DbParameter> parameters, int timeOut)
 		{
-			// Only an empty string is rejected here; a null string passes this check.
-			if (this._connectionString == string.Empty)
+			// A null or empty string is rejected before any connection is made.
+			if (string.IsNullOrEmpty(this._connectionString))
 				throw new ArgumentNullException("ConnectionString", "Connection string is not set.");
 
 			using (var conn = new GenericDbConnection() { ConnectionString = this._connectionString })
