@@ -3,7 +3,6 @@
 // the browser's events and paints the current address as plain text; it loads and renders no page.
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Dynamic;
 using System.Windows.Forms;
 

@@ -205,17 +205,20 @@ namespace Tests
             {
                 var setup = Setup();
                 setup.ShowControlBar = false;
+                Action<MainWindow> clickClose = window =>
+                {
+                    Assert.True(Ui.Until(() => Ui.Field<Button>(Browser(window), "btnClose").Visible));
+                    Click(Browser(window), "btnClose");
+                };
 
                 using (var window = Open(setup))
                 {
                     OpenPopup(window, "http://example.com/popup");
-                    Assert.True(Ui.Until(() => Ui.Field<Button>(Browser(window), "btnClose").Visible));
 
-                    Click(Browser(window), "btnClose");
+                    clickClose(window);
                     Assert.Equal("http://example.org", Tabs(window).TabPages.Cast<TabPage>().Single().Text);
 
-                    Assert.True(Ui.Until(() => Ui.Field<Button>(Browser(window), "btnClose").Visible));
-                    Click(Browser(window), "btnClose");
+                    clickClose(window);
                     Assert.True(window.IsDisposed);
                 }
 
@@ -223,8 +226,7 @@ namespace Tests
 
                 using (var window = Open(setup))
                 {
-                    Assert.True(Ui.Until(() => Ui.Field<Button>(Browser(window), "btnClose").Visible));
-                    Click(Browser(window), "btnClose");
+                    clickClose(window);
                     Assert.True(window.IsDisposed);
                 }
             });
