@@ -29,7 +29,10 @@ namespace PBrowser
         public bool IsWebBrowserContextMenuEnabled { get; set; }
         public bool IsBusy { get; private set; }
         public string StatusText { get; private set; }
-        public Uri Url { get; private set; }
+        public Uri Url
+        {
+            get { return _current < 0 ? null : _history[_current]; }
+        }
 
         /// <summary>
         /// No page is rendered, so there is no document.
@@ -62,7 +65,7 @@ namespace PBrowser
             _history.RemoveRange(_current + 1, _history.Count - _current - 1);
             _history.Add(url);
             _current = _history.Count - 1;
-            Load(url);
+            Load();
         }
 
         public bool GoBack()
@@ -70,7 +73,8 @@ namespace PBrowser
             if (!CanGoBack)
                 return false;
 
-            Load(_history[--_current]);
+            --_current;
+            Load();
             return true;
         }
 
@@ -79,14 +83,15 @@ namespace PBrowser
             if (!CanGoForward)
                 return false;
 
-            Load(_history[++_current]);
+            ++_current;
+            Load();
             return true;
         }
 
         public override void Refresh()
         {
             if (Url != null)
-                Load(Url);
+                Load();
 
             base.Refresh();
         }
@@ -101,11 +106,10 @@ namespace PBrowser
         /// <summary>
         /// The load completes on the next tick of the loading timer, unless Stop comes first.
         /// </summary>
-        private void Load(Uri url)
+        private void Load()
         {
-            Url = url;
             IsBusy = true;
-            StatusText = "Opening " + url.AbsoluteUri;
+            StatusText = "Opening " + Url.AbsoluteUri;
             _loading.Stop();
             _loading.Start();
             Invalidate();

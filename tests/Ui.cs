@@ -33,6 +33,8 @@ namespace Tests
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
+
+            Program.Texts = Languages.Load(TranslationsFile).AppTextTranslations.First();
         }
 
         public static void Run(Action test)
@@ -45,7 +47,6 @@ namespace Tests
                 {
                     try
                     {
-                        Program.Texts = Languages.Load(TranslationsFile).AppTextTranslations.First();
                         test();
                     }
                     catch (Exception e)
