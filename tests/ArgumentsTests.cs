@@ -27,13 +27,14 @@ namespace Tests
         [Fact]
         public void ParsesSwitchesAndValues()
         {
-            var arguments = new TestArguments(80, "-a", "1", "--b=2", "/c", "\"x y\"", "/flag", "/q=a=b", "/A=9", "/last");
+            var arguments = new TestArguments(80, "-a", "1", "--b=2", "/c", "\"x y\"", "/flag", "/q=a=b", "/d", "k=v", "/A=9", "/last");
 
             Assert.Equal("1", arguments["a"]);
             Assert.Equal("2", arguments["B"]);
             Assert.Equal("x y", arguments["c"]);
             Assert.Equal("true", arguments["flag"]);
             Assert.Equal("a=b", arguments["q"]);
+            Assert.Equal("k=v", arguments["d"]);
             Assert.Equal("true", arguments["last"]);
             Assert.Null(arguments["missing"]);
         }

@@ -78,6 +78,7 @@ namespace Tests
 
                 using (var window = new MainWindow(setup))
                 {
+                    window.Show();
                     Assert.Equal(1, Tabs(window).TabCount);
                     Assert.Equal("http://example.org", Tabs(window).TabPages[0].Text);
                     Assert.Equal("http://example.org/start", Engine(Browser(window)).Url.AbsoluteUri);

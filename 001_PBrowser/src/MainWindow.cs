@@ -39,6 +39,7 @@ namespace PBrowser
             // at 800 by 600.
             if (!_setup.Location.IsEmpty)
             {
+                StartPosition = FormStartPosition.Manual;
                 Location = new Point(_setup.Location.X, _setup.Location.Y);
                 Width = _setup.Location.Width;
                 Height = _setup.Location.Height;
@@ -84,8 +85,8 @@ namespace PBrowser
             browserContainer.CloseEvent += OnClose;
             browserContainer.NewPageEvent += OnNewPage;
 
-            var uri = new Uri(url);
-            var tabPage = new TabPage(string.Format("{0}://{1}", uri.Scheme, uri.Host));
+            Uri uri;
+            var tabPage = new TabPage(Uri.TryCreate(url, UriKind.Absolute, out uri) ? string.Format("{0}://{1}", uri.Scheme, uri.Host) : url);
 
             tabPage.Controls.Add(browserContainer);
             tabControl1.TabPages.Add(tabPage);

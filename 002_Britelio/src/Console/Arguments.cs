@@ -47,8 +47,8 @@ namespace Britelio.Console
 				executingAssemblyFile.Name.Length - executingAssemblyFile.Extension.Length);
 
 			// Splitting "/name=value" gives {"", "name", "value"}, "/name" gives {"", "name"}, and
-			// a bare value gives one part, which is what the switch below relies on.
-			var splitter = new Regex(@"^-{1,2}|^/|=",
+			// a bare value, even one with '=', gives one part, which the switch below relies on.
+			var splitter = new Regex(@"^-{1,2}|^/|(?<=^(?:-{1,2}|/)[^=]*)=",
 				RegexOptions.IgnoreCase | RegexOptions.Compiled);
 			// Strips one leading and one trailing quote, so "a b" becomes a b.
 			var remover = new Regex(@"^['""]?(.*?)['""]?$",
