@@ -112,7 +112,7 @@ namespace PBrowser
                 NewPageEvent(url);
         }
 
-        private void _browser_ProgressChanged(object sender, WebBrowserProgressChangedEventArgs e)
+        private void OnProgressChanged(object sender, WebBrowserProgressChangedEventArgs e)
         {
             if (e.CurrentProgress > 0)
             {
@@ -369,7 +369,7 @@ namespace PBrowser
             wbBrowser.Size = new Size(740, 342);
             wbBrowser.TabIndex = 4;
             wbBrowser.DocumentCompleted += OnLoadFinished;
-            wbBrowser.ProgressChanged += _browser_ProgressChanged;
+            wbBrowser.ProgressChanged += OnProgressChanged;
 
             pbProgress.BackColor = Color.White;
             pbProgress.Dock = DockStyle.Top;

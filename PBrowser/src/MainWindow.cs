@@ -139,11 +139,9 @@ namespace PBrowser
             }
             else
             {
-                var newSettings = _setup;
-                newSettings.Url = url;
+                _setup.Url = url;
 
-                var myWindow = new MainWindow(newSettings);
-                myWindow.Show();
+                new MainWindow(_setup).Show();
             }
         }
 
