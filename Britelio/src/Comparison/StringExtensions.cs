@@ -54,29 +54,29 @@ namespace Britelio.Comparison
 
 				// The buffers keep their full length, so the trailing '\0' characters become part
 				// of the compared text.
-				var strVar1 = new string(charsA);
-				var strVar2 = new string(charsB);
+				var textA = new string(charsA);
+				var textB = new string(charsB);
 
 				int result;
 
 				if (char.IsDigit(charsA[0]) && char.IsDigit(charsB[0]))
 				{
-					long lngVar1;
-					long lngVar2;
+					long numberA;
+					long numberB;
 
 					// A digit run too long to fit in a long falls back to a text comparison.
-					if (long.TryParse(strVar1, out lngVar1) && long.TryParse(strVar2, out lngVar2))
+					if (long.TryParse(textA, out numberA) && long.TryParse(textB, out numberB))
 					{
-						result = lngVar1.CompareTo(lngVar2);
+						result = numberA.CompareTo(numberB);
 					}
 					else
 					{
-						result = strVar1.CompareTo(strVar2);
+						result = textA.CompareTo(textB);
 					}
 				}
 				else
 				{
-					result = strVar1.CompareTo(strVar2);
+					result = textA.CompareTo(textB);
 				}
 
 				if (result != 0) return result;

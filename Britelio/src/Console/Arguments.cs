@@ -126,7 +126,7 @@ namespace Britelio.Console
 		{
 			get
 			{
-				return (_workArguments[argument]);
+				return _workArguments[argument];
 			}
 		}
 		#endregion
@@ -212,7 +212,6 @@ namespace Britelio.Console
 		protected internal string DisplayHelp(string title)
 		{
 			var help = new StringBuilder();
-			var error = new StringBuilder();
 
 			help.AppendLine();
 			help.AppendLine(title);
@@ -226,10 +225,9 @@ namespace Britelio.Console
 			help.AppendLine(CreateGroupedArgumentsList(tree, string.Empty));
 			help.AppendLine(CreateDescribedArgumentsList(_argumentList, _argumentLength, _maxTextWidth));
 
-			error.AppendLine("  If a parameter value contains spaces then surround them with quotes.");
-
 			help.AppendLine();
-			help.AppendLine(error.ToString());
+			help.AppendLine("  If a parameter value contains spaces then surround them with quotes.");
+			help.AppendLine();
 
 			return help.ToString();
 		}
@@ -242,7 +240,6 @@ namespace Britelio.Console
 								.OrderByDescending(par => par.Required)
 								.ThenBy(par => par.Name)
 								.GroupBy(par => par.Required)
-								.Select(p => p)
 								.ToList();
 		}
 		private static List<IGrouping<bool, Argument>> ArgumentsOrderedByRequiredAndName(List<Argument> argumentList)
@@ -250,7 +247,6 @@ namespace Britelio.Console
 			return argumentList.OrderByDescending(par => par.Required)
 								.ThenBy(par => par.Name)
 								.GroupBy(par => par.Required)
-								.Select(p => p)
 								.ToList();
 		}
 		/// <summary>

@@ -1,5 +1,3 @@
-using System;
-
 namespace Britelio.Utils.SystemInformation
 {
     /// <summary>
